@@ -172,6 +172,7 @@ namespace Net_Speed_Checker
                                 catch (Exception e)
                                 {
                                     MessageBox.Show("Unabled to update the database.\n\nError Message: " + e.Message, "Net Speed Checker", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    connected = false;
                                     Application.Exit();
                                 }
                             }
@@ -212,6 +213,7 @@ namespace Net_Speed_Checker
                                 catch (Exception e)
                                 {
                                     MessageBox.Show("Unabled to update the database.\n\nError Message: " + e.Message, "Net Speed Checker", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    connected = false;
                                     Application.Exit();
                                 }
                             }
