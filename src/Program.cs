@@ -68,8 +68,7 @@ namespace Net_Speed_Checker
                     string sourcePath = Path.Combine(projDir, "NetSpeedChecker.sdf");
                     if (File.Exists(sourcePath))
                     {
-                        string source = "DataSource=" + sourcePath + ";Password=YOUR_DB_PASSWORD";
-                        conString = source;
+                        conString = "DataSource=" + sourcePath + ";Password=YOUR_DB_PASSWORD";
                     }
                     else
                     {
@@ -78,8 +77,7 @@ namespace Net_Speed_Checker
                         // File.Copy does not overwrite. This branch is reached only when the
                         // target file is absent.
                         File.Copy(actualPath, sourcePath);
-                        string source = "DataSource=" + sourcePath + ";Password=YOUR_DB_PASSWORD";
-                        conString = source;
+                        conString = "DataSource=" + sourcePath + ";Password=YOUR_DB_PASSWORD";
                     }
                 }
                 else
@@ -91,8 +89,7 @@ namespace Net_Speed_Checker
                     string exeDir = AppDomain.CurrentDomain.BaseDirectory;
                     string actualPath = Path.Combine(exeDir, "NetSpeedChecker.sdf");
                     File.Copy(actualPath, sourcePath);
-                    string source = "DataSource=" + sourcePath + ";Password=YOUR_DB_PASSWORD";
-                    conString = source;
+                    conString = "DataSource=" + sourcePath + ";Password=YOUR_DB_PASSWORD";
                 }
             }
             catch (Exception e)
