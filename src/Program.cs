@@ -65,31 +65,31 @@ namespace Net_Speed_Checker
 
                 if (Directory.Exists(projDir))
                 {
-                    string sourcePath = Path.Combine(projDir, "NetSpeedChecker.sdf");
-                    if (File.Exists(sourcePath))
+                    string dbPath = Path.Combine(projDir, "NetSpeedChecker.sdf");
+                    if (File.Exists(dbPath))
                     {
-                        conString = "DataSource=" + sourcePath + ";Password=YOUR_DB_PASSWORD";
+                        conString = "DataSource=" + dbPath + ";Password=YOUR_DB_PASSWORD";
                     }
                     else
                     {
                         string exeDir = AppDomain.CurrentDomain.BaseDirectory;
-                        string actualPath = Path.Combine(exeDir, "NetSpeedChecker.sdf");
+                        string templatePath = Path.Combine(exeDir, "NetSpeedChecker.sdf");
                         // File.Copy does not overwrite. This branch is reached only when the
                         // target file is absent.
-                        File.Copy(actualPath, sourcePath);
-                        conString = "DataSource=" + sourcePath + ";Password=YOUR_DB_PASSWORD";
+                        File.Copy(templatePath, dbPath);
+                        conString = "DataSource=" + dbPath + ";Password=YOUR_DB_PASSWORD";
                     }
                 }
                 else
                 {
-                    string sourcePath = Path.Combine(projDir, "NetSpeedChecker.sdf");
+                    string dbPath = Path.Combine(projDir, "NetSpeedChecker.sdf");
                     // CreateDirectory must run before the copy, because File.Copy does not create
                     // missing folders.
                     Directory.CreateDirectory(projDir);
                     string exeDir = AppDomain.CurrentDomain.BaseDirectory;
-                    string actualPath = Path.Combine(exeDir, "NetSpeedChecker.sdf");
-                    File.Copy(actualPath, sourcePath);
-                    conString = "DataSource=" + sourcePath + ";Password=YOUR_DB_PASSWORD";
+                    string templatePath = Path.Combine(exeDir, "NetSpeedChecker.sdf");
+                    File.Copy(templatePath, dbPath);
+                    conString = "DataSource=" + dbPath + ";Password=YOUR_DB_PASSWORD";
                 }
             }
             catch (Exception e)
