@@ -160,11 +160,11 @@ namespace Net_Speed_Checker
                         {
                             // NOT NULL needs a DEFAULT so that existing rows can be filled when
                             // the column is added. Every existing row gets notifi = 1.
-                            using (SqlCeCommand command2 = new SqlCeCommand("ALTER TABLE dataTable ADD notifi INT DEFAULT (1) NOT NULL", conn))
+                            using (SqlCeCommand alterCommand = new SqlCeCommand("ALTER TABLE dataTable ADD notifi INT DEFAULT (1) NOT NULL", conn))
                             {
                                 try
                                 {
-                                    command2.ExecuteNonQuery();
+                                    alterCommand.ExecuteNonQuery();
                                 }
                                 catch (Exception e)
                                 {
@@ -200,11 +200,11 @@ namespace Net_Speed_Checker
                         {
                             // Existing usage rows get limit = 0 for the same reason as the notifi
                             // column above.
-                            using (SqlCeCommand command2 = new SqlCeCommand("ALTER TABLE usageTable ADD limit INT DEFAULT (0) NOT NULL", conn))
+                            using (SqlCeCommand alterCommand = new SqlCeCommand("ALTER TABLE usageTable ADD limit INT DEFAULT (0) NOT NULL", conn))
                             {
                                 try
                                 {
-                                    command2.ExecuteNonQuery();
+                                    alterCommand.ExecuteNonQuery();
                                     return;
                                 }
                                 catch (Exception e)
